@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeFile="ClassPost.aspx.cs" Inherits="Wap_WapForum_ClassPost" ContentType="text/vnd.wap.wml" %>

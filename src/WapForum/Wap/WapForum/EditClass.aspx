@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeFile="EditClass.aspx.cs" Inherits="Wap_WapForum_EditClass" ContentType="text/vnd.wap.wml" %>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeFile="Post.aspx.cs" Inherits="Wap_WapForum_Post" ContentType="text/vnd.wap.wml" %>

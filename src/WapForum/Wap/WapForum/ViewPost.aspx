@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeFile="ViewPost.aspx.cs" Inherits="Wap_WapForum_ViewPost" ContentType="text/vnd.wap.wml" %>
