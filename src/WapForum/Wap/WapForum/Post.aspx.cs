@@ -81,7 +81,7 @@ public partial class Wap_WapForum_Post : System.Web.UI.Page
                   Response.Write("标题: <input type='text' name='title' maxlength='50' size='15'/>");
                   bclass.GetSelectAll();
                   Response.Write("<br/>内容:<input type='text' name='content' maxlength='300' size='15'/>");
-                  Response.Write("<br/><anchor>发帖<go href=\"post.aspx\" method=\"post\">");
+                  Response.Write("<br/><anchor>发帖<go href=\"Post.aspx\" method=\"post\">");
                   Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
                   Response.Write("<postfield name=\"menu\" value=\"post\"/>");
                   Response.Write("<postfield name=\"classid\" value=\"" + Request.Form["classid"] + "\"/>");
