@@ -42,6 +42,8 @@ check 'add class form' has "$form" "<select name='classid'>"
 check 'add class' has "$(post EditClass.aspx log=alice_1 classname=闲聊 classid=0)" '添加成功'
 check 'class stored' [ "$(q 'SELECT Name, ClassId FROM ZL_WapForum_Class')" = '闲聊|0' ]
 post EditClass.aspx log=alice_1 classname=空类 classid=1 > /dev/null
+post EditClass.aspx log=alice_1 > /dev/null
+check 'plain visit adds no class' [ "$(q 'SELECT COUNT(*) FROM ZL_WapForum_Class')" = 2 ]
 
 # job 6: new post, through the form's own 发帖 link; GetGrade of each poster
 form=$(post Post.aspx log=alice_1 classid=1)

@@ -113,7 +113,7 @@ public partial class Wap_WapForum_EditClass : System.Web.UI.Page
                     }
 
                 }
-                else
+                else if (Request.Form["classname"] != null)
                 {
                     //添加
                     M_WapForum_Class tmodel = new M_WapForum_Class();
