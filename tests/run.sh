@@ -104,6 +104,16 @@ check 'edit class' has "$(post EditClass.aspx log=alice_1 id=1 classname=灌水 
 check 'class saved' [ "$(q 'SELECT Name FROM ZL_WapForum_Class WHERE Id = 1')" = '灌水' ]
 check 'edit unknown class' has "$(post EditClass.aspx log=alice_1 id=99 classname=x classid=0)" '修改失败'
 
+# stored text with markup characters is written encoded
+post Post.aspx log=alice_1 menu=post classid=1 'title=Tom & Jerry' 'content=1 < 2' > /dev/null
+id=$(q "SELECT Id FROM ZL_WapForum_Post WHERE Title = 'Tom & Jerry'")
+post ViewPost.aspx log=bob_1 id=$id menu=submit title=re 'content=a & b' > /dev/null
+post EditClass.aspx log=alice_1 id=2 "classname=Tom's" classid=0 > /dev/null
+check 'post text encoded' like "$(post ViewPost.aspx log=alice_1 id=$id)" '*标题: Tom &amp; Jerry*内容:1 &lt; 2*1.a &amp; b*'
+check 'home titles and class names encoded' like "$(post Default.aspx log=alice_1)" '*Tom &amp; Jerry*类别：<anchor>Tom&#39;s*'
+check 'class posts titles encoded' has "$(post ClassPost.aspx log=alice_1 id=1)" 'Tom &amp; Jerry<go'
+check 'class name encoded in its form' like "$(post EditClass.aspx log=alice_1 menu=update id=2)" "*value='Tom&#39;s'*>Tom&#39;s</option>*"
+
 # no login
 check 'post without login' [ "$(redirect -d log= "$U/Post.aspx")" = '302 http://127.0.0.1:18080/Wap/Waplogin.aspx' ]
 check 'reply without login' [ "$(redirect -d id=1 -d menu=submit -d content=x "$U/ViewPost.aspx")" = '302 http://127.0.0.1:18080/Wap/Waplogin.aspx' ]

@@ -25,6 +25,7 @@ public partial class Wap_WapForum_Default : System.Web.UI.Page
         Response.Write("<card id='main' title='" + SiteConfig.SiteInfo.SiteName + "交友社区' >");
         Response.Write("<p align='left'>");
         string log = string.IsNullOrEmpty(Request.Form["log"]) ? "" : Request.Form["log"].ToString().Trim();
+        log = HttpUtility.HtmlEncode(log);
        
         Response.Write("<table columns='2'>");
         Response.Write("<tr><td><anchor>" + SiteConfig.SiteInfo.SiteName + "<go href=\"/Wap/WapDefault.aspx\" method=\"post\">");
@@ -52,7 +53,7 @@ public partial class Wap_WapForum_Default : System.Web.UI.Page
                 foreach (M_WapForum_Post model in list)
                 {
                     M_UserInfo info = use.GetUserByUserID(model.UserId);
-                    Response.Write("<tr><td><anchor>" + model.Title + "<go href=\"ViewPost.aspx\" method=\"post\">");
+                    Response.Write("<tr><td><anchor>" + HttpUtility.HtmlEncode(model.Title) + "<go href=\"ViewPost.aspx\" method=\"post\">");
                     Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
                     Response.Write("<postfield name=\"id\" value=\"" + model.Id + "\"/>");
                     Response.Write("</go></anchor></td>");
@@ -70,7 +71,7 @@ public partial class Wap_WapForum_Default : System.Web.UI.Page
                 foreach (M_WapForum_Post model in list)
                 {
                     M_UserInfo info = use.GetUserByUserID(model.UserId);
-                    Response.Write("<tr><td><anchor>" + model.Title + "<go href=\"ViewPost.aspx\" method=\"post\">");
+                    Response.Write("<tr><td><anchor>" + HttpUtility.HtmlEncode(model.Title) + "<go href=\"ViewPost.aspx\" method=\"post\">");
                     Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
                     Response.Write("<postfield name=\"id\" value=\"" + model.Id + "\"/>");
                     Response.Write("</go></anchor></td>");
@@ -83,7 +84,7 @@ public partial class Wap_WapForum_Default : System.Web.UI.Page
         List<M_WapForum_Class> listclass = bclass.GetSelectAll();
         if (listclass != null && listclass.Count > 0) {
             foreach (M_WapForum_Class classmodel in listclass) {
-                Response.Write("<tr><td colspan='2'>类别：<anchor>" + classmodel.Name + "<go href='ClassPost.aspx' method='post'>");
+                Response.Write("<tr><td colspan='2'>类别：<anchor>" + HttpUtility.HtmlEncode(classmodel.Name) + "<go href='ClassPost.aspx' method='post'>");
                 Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
                 Response.Write("<postfield name=\"id\" value=\"" + classmodel.Id + "\"/>");
                 Response.Write("</go></anchor></td></tr>");
@@ -93,7 +94,7 @@ public partial class Wap_WapForum_Default : System.Web.UI.Page
                     foreach (M_WapForum_Post model in listpost)
                     {
                         M_UserInfo info = use.GetUserByUserID(model.UserId);
-                        Response.Write("<tr><td><anchor>" + model.Title + "<go href=\"ViewPost.aspx\" method=\"post\">");
+                        Response.Write("<tr><td><anchor>" + HttpUtility.HtmlEncode(model.Title) + "<go href=\"ViewPost.aspx\" method=\"post\">");
                         Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
                         Response.Write("<postfield name=\"id\" value=\"" + model.Id + "\"/>");
                         Response.Write("</go></anchor></td>");

@@ -24,6 +24,7 @@ public partial class Wap_WapForum_ClassPost : System.Web.UI.Page
         Response.Write("<card id='main' title='" + SiteConfig.SiteInfo.SiteName + "交友社区' >");
         Response.Write("<p align='left'>");
         string log = string.IsNullOrEmpty(Request.Form["log"]) ? "" : Request.Form["log"].ToString().Trim();
+        log = HttpUtility.HtmlEncode(log);
 
         Response.Write("<table columns='2'>");
         Response.Write("<tr><td><anchor>" + SiteConfig.SiteInfo.SiteName + "<go href=\"/Wap/WapDefault.aspx\" method=\"post\">");
@@ -47,7 +48,7 @@ public partial class Wap_WapForum_ClassPost : System.Web.UI.Page
             if (list != null && list.Count > 0) {
                 foreach (M_WapForum_Post model in list) {
                     M_UserInfo info = buser.GetUserByUserID(model.UserId);
-                    Response.Write("<tr><td><anchor>" + model.Title + "<go href=\"ViewPost.aspx\" method=\"post\">");
+                    Response.Write("<tr><td><anchor>" + HttpUtility.HtmlEncode(model.Title) + "<go href=\"ViewPost.aspx\" method=\"post\">");
                     Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
                     Response.Write("<postfield name=\"id\" value=\"" + model.Id + "\"/>");
                     Response.Write("</go></anchor></td>");

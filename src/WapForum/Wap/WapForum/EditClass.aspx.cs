@@ -24,6 +24,7 @@ public partial class Wap_WapForum_EditClass : System.Web.UI.Page
         Response.Write("<p align='left'>");
         string log = !string.IsNullOrEmpty(Request.Form["log"]) ? Request.Form["log"].ToString().Trim() : "";
         string[] logarr = log.Split('_');
+        log = HttpUtility.HtmlEncode(log);
         if (logarr.Length == 2)
         {
             Response.Write("<table columns='2'>");
@@ -47,7 +48,7 @@ public partial class Wap_WapForum_EditClass : System.Web.UI.Page
                     Response.Write("<br/>所属分类: <select name='classid'><option value='0' select='true'>无所属分类</option>");
                     foreach (M_WapForum_Class m in blist)
                     {
-                        Response.Write("<option value='" + m.Id + "'>" + m.Name + "</option>");
+                        Response.Write("<option value='" + m.Id + "'>" + HttpUtility.HtmlEncode(m.Name) + "</option>");
                     }
 
                     Response.Write("</select>");
@@ -66,12 +67,12 @@ public partial class Wap_WapForum_EditClass : System.Web.UI.Page
                     M_WapForum_Class cmodel = bclass.GetSelectByid(cid);
                     if (cmodel != null && cmodel.Id > 0)
                     {
-                        Response.Write("分类名:<input type='text' name='classname' maxlength='30' size='15' value='" + cmodel.Name + "' />");
+                        Response.Write("分类名:<input type='text' name='classname' maxlength='30' size='15' value='" + HttpUtility.HtmlEncode(cmodel.Name) + "' />");
                         List<M_WapForum_Class> blist = bclass.GetSelectAll();
                         Response.Write("<br/>所属分类: <select name='classid' value='" + cmodel.ClassId + "'><option value='0'>无所属分类</option>");
                         foreach (M_WapForum_Class m in blist)
                         {
-                            Response.Write("<option value='" + m.Id + "'>" + m.Name + "</option>");
+                            Response.Write("<option value='" + m.Id + "'>" + HttpUtility.HtmlEncode(m.Name) + "</option>");
                         }
 
                         Response.Write("</select>");

@@ -28,6 +28,7 @@ public partial class Wap_WapForum_Post : System.Web.UI.Page
             Response.Redirect("/Wap/Waplogin.aspx");
         }
         string[] listwap = log.Split('_');
+        log = HttpUtility.HtmlEncode(log);
         if (listwap.Length == 2)
         {
             Response.Write("<table columns='2'>");
@@ -84,7 +85,7 @@ public partial class Wap_WapForum_Post : System.Web.UI.Page
                   Response.Write("<br/><anchor>发帖<go href=\"Post.aspx\" method=\"post\">");
                   Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
                   Response.Write("<postfield name=\"menu\" value=\"post\"/>");
-                  Response.Write("<postfield name=\"classid\" value=\"" + Request.Form["classid"] + "\"/>");
+                  Response.Write("<postfield name=\"classid\" value=\"" + HttpUtility.HtmlEncode(Request.Form["classid"]) + "\"/>");
                   Response.Write("<postfield name=\"title\" value=\"$(title)\"/>");
                   Response.Write("<postfield name=\"content\" value=\"$(content)\"/>");
                   Response.Write("</go></anchor>");

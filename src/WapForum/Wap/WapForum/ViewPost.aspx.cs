@@ -25,6 +25,7 @@ public partial class Wap_WapForum_ViewPost : System.Web.UI.Page
         Response.Write("<p align='left'>");
         string log = string.IsNullOrEmpty(Request.Form["log"]) ? "" : Request.Form["log"].ToString().Trim();
         string[] listwap = log.Split('_');
+        log = HttpUtility.HtmlEncode(log);
         string id=Request.Form["id"];
         M_WapForum_Post model = bpost.GetSelectByid(DataConverter.CLng(id));
         Response.Write("<table columns='2'>");
@@ -55,10 +56,10 @@ public partial class Wap_WapForum_ViewPost : System.Web.UI.Page
             if (userinfo != null&&userinfo.UserID>0) {
                 name = userinfo.UserName;
             }
-            Response.Write("<tr><td colspan='2' align='center'>标题: " + model.Title + "</td></tr>");
+            Response.Write("<tr><td colspan='2' align='center'>标题: " + HttpUtility.HtmlEncode(model.Title) + "</td></tr>");
             Response.Write("<tr><td colspan='2'>作者:" + name + "</td></tr>");
             Response.Write("<tr><td colspan='2'>发表时间:" + model.PostTime.ToShortDateString() + "</td></tr>");
-            Response.Write("<tr><td  colspan='2' align='center'> 内容:" + model.Content + "</td></tr>");
+            Response.Write("<tr><td  colspan='2' align='center'> 内容:" + HttpUtility.HtmlEncode(model.Content) + "</td></tr>");
             Response.Write("<tr><td></td><td></td></tr>");
             List<M_WapForum_Replies> list = breplies.GetSelectByPostId(DataConverter.CLng(id));
             if (list != null && list.Count > 0) {
@@ -66,7 +67,7 @@ public partial class Wap_WapForum_ViewPost : System.Web.UI.Page
                 int i=1;
                 foreach(M_WapForum_Replies wapforum in list){
                       M_UserInfo info = use.GetUserByUserID(wapforum.UserId);
-                      Response.Write("<tr><td align='center'>"+i+"."+wapforum.Content+"</td><td>回复人:"+info.UserName+"</td></tr>");
+                      Response.Write("<tr><td align='center'>"+i+"."+HttpUtility.HtmlEncode(wapforum.Content)+"</td><td>回复人:"+info.UserName+"</td></tr>");
                       i += 1;
                 }
                
