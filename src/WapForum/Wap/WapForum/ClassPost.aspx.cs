@@ -10,15 +10,14 @@ using ZoomLa.BLL;
 using ZoomLa.Common;
 using ZoomLa.Components;
 using ZoomLa.Model;
-
-public partial class Wap_WapForum_Default : System.Web.UI.Page
+public partial class Wap_WapForum_ClassPost : System.Web.UI.Page
 {
-    B_User use = new B_User();
-    B_WapForum_Post bpost = new B_WapForum_Post();
+    B_User buser = new B_User();
     B_WapForum_Class bclass = new B_WapForum_Class();
+    B_WapForum_Post bpost = new B_WapForum_Post();
     protected void Page_Load(object sender, EventArgs e)
     {
-       
+
         Response.Write("<?xml version='1.0' encoding='utf-8' ?>");
         Response.Write("<!DOCTYPE wml PUBLIC \"-//OPENWAVE.COM//DTD WML 1.3//EN\" \"http://www.openwave.com/dtd/wml13.dtd\">");
         Response.Write("<wml>");
@@ -26,7 +25,7 @@ public partial class Wap_WapForum_Default : System.Web.UI.Page
         Response.Write("<p align='left'>");
         string log = string.IsNullOrEmpty(Request.Form["log"]) ? "" : Request.Form["log"].ToString().Trim();
         log = HttpUtility.HtmlEncode(log);
-       
+
         Response.Write("<table columns='2'>");
         Response.Write("<tr><td><anchor>" + SiteConfig.SiteInfo.SiteName + "<go href=\"/Wap/WapDefault.aspx\" method=\"post\">");
         Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
@@ -39,38 +38,16 @@ public partial class Wap_WapForum_Default : System.Web.UI.Page
         Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
         Response.Write("</go>");
         Response.Write("</anchor></td></tr>");
-        Response.Write("<tr><td><anchor>查看精华<go href=\"Default.aspx\" method=\"post\">");
-        Response.Write("<postfield name=\"menu\" value=\"Best\"/>");
-        Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
-        Response.Write("</go></anchor></td><td></td></tr>");
-        if (!string.IsNullOrEmpty(Request.Form["menu"]) && Request.Form["menu"] == "Best")
-        {
-
-            List<M_WapForum_Post> list = bpost.GetSelectBast(15);
-            if (list != null && list.Count > 0)
-            {
-                Response.Write("<tr><td colspan='2'>精华帖子</td></tr>");
-                foreach (M_WapForum_Post model in list)
-                {
-                    M_UserInfo info = use.GetUserByUserID(model.UserId);
-                    Response.Write("<tr><td><anchor>" + HttpUtility.HtmlEncode(model.Title) + "<go href=\"ViewPost.aspx\" method=\"post\">");
-                    Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
-                    Response.Write("<postfield name=\"id\" value=\"" + model.Id + "\"/>");
-                    Response.Write("</go></anchor></td>");
-                    Response.Write("<td>作者:" + info.UserName + " "+model.PostTime.ToShortDateString()+"</td></tr>");
-                    
-                }
-            }
-        }
-        else
-        {
-            List<M_WapForum_Post> list = bpost.GetSelectNew(15);
-            if (list != null && list.Count > 0)
-            {
-                Response.Write("<tr><td colspan='2'>最新帖子</td></tr>");
-                foreach (M_WapForum_Post model in list)
-                {
-                    M_UserInfo info = use.GetUserByUserID(model.UserId);
+        if (!string.IsNullOrEmpty(Request.Form["id"]) && DataConverter.CLng(Request.Form["id"])>0) {
+            int classid = DataConverter.CLng(Request.Form["id"]);
+            Response.Write("<tr><td><anchor>发帖<go href=\"Post.aspx\" method=\"post\">");
+            Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
+            Response.Write("<postfield name=\"classid\" value=\"" + classid + "\"/>");
+            Response.Write("</go></anchor></td><td></td></tr>");
+            List<M_WapForum_Post> list = bpost.GetSelectByClass(classid);
+            if (list != null && list.Count > 0) {
+                foreach (M_WapForum_Post model in list) {
+                    M_UserInfo info = buser.GetUserByUserID(model.UserId);
                     Response.Write("<tr><td><anchor>" + HttpUtility.HtmlEncode(model.Title) + "<go href=\"ViewPost.aspx\" method=\"post\">");
                     Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
                     Response.Write("<postfield name=\"id\" value=\"" + model.Id + "\"/>");
@@ -78,32 +55,8 @@ public partial class Wap_WapForum_Default : System.Web.UI.Page
                     Response.Write("<td>作者:" + info.UserName + "</td></tr>");
                 }
             }
-        }
-     
-
-        List<M_WapForum_Class> listclass = bclass.GetSelectAll();
-        if (listclass != null && listclass.Count > 0) {
-            foreach (M_WapForum_Class classmodel in listclass) {
-                Response.Write("<tr><td colspan='2'>类别：<anchor>" + HttpUtility.HtmlEncode(classmodel.Name) + "<go href='ClassPost.aspx' method='post'>");
-                Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
-                Response.Write("<postfield name=\"id\" value=\"" + classmodel.Id + "\"/>");
-                Response.Write("</go></anchor></td></tr>");
-                List<M_WapForum_Post> listpost = bpost.GetSelectByClass(classmodel.Id);
-                if (listpost != null && listpost.Count > 0)
-                {
-                    foreach (M_WapForum_Post model in listpost)
-                    {
-                        M_UserInfo info = use.GetUserByUserID(model.UserId);
-                        Response.Write("<tr><td><anchor>" + HttpUtility.HtmlEncode(model.Title) + "<go href=\"ViewPost.aspx\" method=\"post\">");
-                        Response.Write("<postfield name=\"log\" value=\"" + log + "\"/>");
-                        Response.Write("<postfield name=\"id\" value=\"" + model.Id + "\"/>");
-                        Response.Write("</go></anchor></td>");
-                        Response.Write("<td>作者:" + info.UserName + "</td></tr>");
-                    }
-                }
-                else {
-                    Response.Write("<tr><td colspan='2'>暂无帖子!</td></tr>");
-                }
+            else {
+                Response.Write("<tr><td>暂无帖子</td><td></td></tr>");
             }
         }
 
@@ -113,5 +66,4 @@ public partial class Wap_WapForum_Default : System.Web.UI.Page
         Response.Write("</wml>");
         
     }
-   
 }
