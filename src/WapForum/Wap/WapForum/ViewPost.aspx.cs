@@ -167,8 +167,7 @@ public partial class Wap_WapForum_ViewPost : System.Web.UI.Page
         }
         if (exp >= 5500)
         {
-            int grade1 = (exp - 5500) / 1000;
-            grade = 10 + grade1;
+            grade = 10 + (exp - 5500) / 1000;
         }
         return grade;
     }
